@@ -116,7 +116,7 @@ public class rotateSteer : MonoBehaviour {
             
             float deltaRotation = speedRotateBack * Time.deltaTime;
             // The last step snaps to zero instead of going past it. The next frame then takes the
-            // else branch and marks the wheel as reset.
+            // else branch, marks the wheel as reset and hands the vehicle the zero.
             if (Mathf.Abs(deltaRotation) > Mathf.Abs(wheelAngle))
             {
                 wheelAngle = 0;
@@ -139,6 +139,7 @@ public class rotateSteer : MonoBehaviour {
             wheelAngle = 0;
             wheelAngleScaledToOne = 0.0f;
             doSteeringWidgetRotation();
+            vhCont.updateSteerWheel(wheelAngleScaledToOne);
             isReset = true;
         }
 		
