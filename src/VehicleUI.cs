@@ -391,7 +391,7 @@ public class VehicleUI : MonoBehaviour
 			GameConstant.wl1 = false;
 			GameConstant.wl2 = false;
 			GameConstant.wl3 = false;
-			GameConstant.wl3 = false;
+			GameConstant.wl4 = false;
 			
 			// The current baseTime is passed as the time left, so the star rating comes from how
 			// much of the countdown was unused.
