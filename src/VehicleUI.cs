@@ -152,8 +152,6 @@ public class VehicleUI : MonoBehaviour
 			
 			if(t<arr.Length-1){
 				resultStr += "|";
-			}else{
-				resultStr = resultStr;
 			}
 					
 		}
