@@ -438,7 +438,7 @@ public class VehicleUI : MonoBehaviour
 			if(baseTime == 0){
 				mapUiroot.SetActive(false);
 				engineSnd.GetComponent<AudioSource>().enabled = false;
-				timeOutSnd.GetComponent<AudioSource>().audio.Play();
+				timeOutSnd.GetComponent<AudioSource>().Play();
 				currentvehicle.gameObject.rigidbody.isKinematic = true;
 				GameConstant.gameFinish = true;
 				GameConstant.finishType = 3;

@@ -81,8 +81,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 
 		public T GetComponent<T>() where T : Component
 		{
